@@ -18,13 +18,15 @@ namespace InventoryService
     {
         private const string ServiceNamespace = "urn:COWSWebServiceMethods";
         private readonly HttpListener listener = new HttpListener();
-        private readonly string[] locations;
+        private readonly string locationsReply;
         private readonly string[] tickets;
 
         public InventoryServer(string prefix, string[] locations, string[] tickets)
         {
             this.listener.Prefixes.Add(prefix);
-            this.locations = locations;
+            XmlDocument doc = new XmlDocument();
+            doc.AppendChild(doc.CreateElement("locations")).InnerText = string.Concat(locations.Select(l => l + ":"));
+            this.locationsReply = doc.OuterXml;
             this.tickets = tickets;
         }
 
@@ -55,13 +57,7 @@ namespace InventoryService
                 XmlDocument request = new XmlDocument();
                 request.Load(context.Request.InputStream);
                 XmlNode ticket = request.GetElementsByTagName("ticket", ServiceNamespace)[0];
-                string reply = "ERROR: Not a valid Ticket";
-                if (ticket != null && this.tickets.Contains(ticket.InnerText))
-                {
-                    XmlDocument doc = new XmlDocument();
-                    doc.AppendChild(doc.CreateElement("locations")).InnerText = string.Concat(this.locations.Select(l => l + ":"));
-                    reply = doc.OuterXml;
-                }
+                string reply = ticket != null && this.tickets.Contains(ticket.InnerText) ? this.locationsReply : "ERROR: Not a valid Ticket";
                 byte[] body = Encoding.UTF8.GetBytes("<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body>"
                     + "<GetInvLocationsSSOResponse xmlns=\"" + ServiceNamespace + "\"><GetInvLocationsSSOResult>" + SecurityElement.Escape(reply)
                     + "</GetInvLocationsSSOResult></GetInvLocationsSSOResponse></soap:Body></soap:Envelope>");
