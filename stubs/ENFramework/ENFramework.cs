@@ -122,10 +122,14 @@ namespace LanveTec.ENFramework
         /// <summary>Names the object that handles the command.</summary>
         public static void AppendObjectNode(object obj, XmlElement node)
         {
-            if (!objects.Contains(obj))
+            int id = objects.IndexOf(obj);
+            if (id < 0)
+            {
+                id = objects.Count;
                 objects.Add(obj);
+            }
             XmlElement objectNode = (XmlElement)node.AppendChild(node.OwnerDocument.CreateElement("object"));
-            objectNode.SetAttribute("id", objects.IndexOf(obj).ToString());
+            objectNode.SetAttribute("id", id.ToString());
         }
 
         internal static object GetObject(XmlElement node)
