@@ -44,7 +44,6 @@ namespace LanveTec.ENMarket.InventoryIntegration
             this.configObj.WsdlPath = this.wsdlPathTextBox.Text;
             this.configObj.PropertyList = this.propertyListTextBox.Text;
             this.DialogResult = DialogResult.OK;
-            this.Close();
         }
     }
 }
