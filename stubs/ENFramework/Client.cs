@@ -68,12 +68,7 @@ namespace LanveTec.ENFramework.Client
         public IEnumerable<IENContentObject> ChangedContents { get; set; }
     }
 
-    public interface IENCSectionConfiguration
-    {
-        event EventHandler<ContentChangedEventArgs> ContentChanged;
-    }
-
-    public class ENCSectionConfiguration : IENCSectionConfiguration
+    public class ENCSectionConfiguration
     {
         public event EventHandler<ContentChangedEventArgs> ContentChanged;
 

@@ -6,12 +6,6 @@ using LanveTec.ENFramework.Client;
 
 namespace LanveTec.ENFramework
 {
-    /// <summary>An object whose name is shown to the user.</summary>
-    public interface IENNamedObject
-    {
-        string Name { get; }
-    }
-
     /// <summary>A field of a section.</summary>
     public interface IField
     {
@@ -52,7 +46,7 @@ namespace LanveTec.ENFramework
     }
 
     /// <summary>What the client gives an add-in: its name, the object it listens to and the connection.</summary>
-    public class AddinHost : IENNamedObject
+    public class AddinHost
     {
         public string Name { get; set; }
         public object Container { get; set; }

@@ -106,9 +106,18 @@ namespace LanveTec.ENStandard
         public List<TableRow> TableRows { get; private set; }
     }
 
-    public class PropertyInstance : DataGridCell
+    public class PropertyInstance
     {
+        public PropertyInstance()
+        {
+            this.Configuration = new PropertyConfiguration();
+            this.PropertyValues = new List<PropertyValue>();
+        }
+
         public string Name { get; set; }
+        public PropertyType PropertyType { get; set; }
+        public PropertyConfiguration Configuration { get; private set; }
+        public List<PropertyValue> PropertyValues { get; private set; }
     }
 
     public class PropertyListCell

@@ -1,8 +1,4 @@
 // Stand-in for the host client framework: only what the add-in calls, and what a host needs to raise its events.
-using System.Collections.Generic;
-using LanveTec.ENStandard;
-using LanveTec.ENStandard.Grid;
-
 namespace LanveTec.ENStandard.Grid
 {
     public interface IPropertyGridFieldControl
@@ -16,26 +12,5 @@ namespace LanveTec.ENStandard.Grid
         public void RefreshData()
         {
         }
-    }
-
-    public class GridValue
-    {
-        public PropertyType PropertyType { get; set; }
-    }
-}
-
-// In the root namespace, which the add-in searches before its using lines: System.Windows.Forms has a DataGridCell too.
-namespace LanveTec
-{
-    public class DataGridCell : GridValue
-    {
-        public DataGridCell()
-        {
-            this.Configuration = new PropertyConfiguration();
-            this.PropertyValues = new List<PropertyValue>();
-        }
-
-        public PropertyConfiguration Configuration { get; private set; }
-        public List<PropertyValue> PropertyValues { get; private set; }
     }
 }

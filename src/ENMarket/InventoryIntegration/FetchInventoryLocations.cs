@@ -79,7 +79,7 @@ namespace LanveTec.ENMarket.InventoryIntegration
                 // first name.
                 if (!_csvFields.Equals(string.Empty))
                 {
-                    if (_csvFields.EndsWith(Environment.NewLine.ToString()))
+                    if (_csvFields.EndsWith(Environment.NewLine))
                         _csvFields = _csvFields.Trim(Environment.NewLine.ToCharArray());
                 }
                 return _csvFields;
@@ -161,8 +161,8 @@ namespace LanveTec.ENMarket.InventoryIntegration
                     if (host.Tag != null
                         && (host.Tag is TableField || host.Tag is PropertyListField))
                     {
-                        ((ENCField)this.Host.Container).Show += new EventHandler<SectionCellEventArgs>(this.OnContainerShow);
-                        (host.SectionConfiguration as IENCSectionConfiguration).ContentChanged += new EventHandler<ContentChangedEventArgs>(this.OnSectionConfigurationContentChanged);
+                        host.Show += new EventHandler<SectionCellEventArgs>(this.OnContainerShow);
+                        host.SectionConfiguration.ContentChanged += new EventHandler<ContentChangedEventArgs>(this.OnSectionConfigurationContentChanged);
                         // A table field reports new columns through PropertyAdded, and a property
                         // list reports new instances through PropertyInstanceAdded; the handler
                         // must match the field type.
@@ -221,7 +221,7 @@ namespace LanveTec.ENMarket.InventoryIntegration
             }
             catch (Exception exc)
             {
-                MessageBox.Show("Error while " + currentTask + " - " + Environment.NewLine + exc.Message, (this.Host as IENNamedObject).Name, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Error while " + currentTask + " - " + Environment.NewLine + exc.Message, this.Host.Name, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 ENLogWriter.Log(this.Connection, this.Host.Name + ": Error while " + currentTask + "....." + Environment.NewLine + "..." + exc.Message);
             }
         }
@@ -279,7 +279,7 @@ namespace LanveTec.ENMarket.InventoryIntegration
             }
             catch (Exception exc)
             {
-                MessageBox.Show("Error while " + currentTask + " - " + Environment.NewLine + exc.Message, (this.Host as IENNamedObject).Name, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Error while " + currentTask + " - " + Environment.NewLine + exc.Message, this.Host.Name, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 ENLogWriter.Log(this.Connection, this.Host.Name + ": Error while " + currentTask + "....." + Environment.NewLine + "..." + exc.Message);
             }
         }
@@ -349,7 +349,7 @@ namespace LanveTec.ENMarket.InventoryIntegration
             }
             catch (Exception exc)
             {
-                MessageBox.Show("Error while " + currentTask + " - " + Environment.NewLine + exc.Message, (this.Host as IENNamedObject).Name, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Error while " + currentTask + " - " + Environment.NewLine + exc.Message, this.Host.Name, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 ENLogWriter.Log(this.Connection, this.Host.Name + ": Error while " + currentTask + "....." + Environment.NewLine + "..." + exc.Message);
             }
         }
@@ -415,7 +415,7 @@ namespace LanveTec.ENMarket.InventoryIntegration
             }
             catch (Exception exc)
             {
-                MessageBox.Show("Error while " + currentTask + " - " + Environment.NewLine + exc.Message, (this.Host as IENNamedObject).Name, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Error while " + currentTask + " - " + Environment.NewLine + exc.Message, this.Host.Name, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 ENLogWriter.Log(this.Connection, this.Host.Name + ": Error while " + currentTask + "....." + Environment.NewLine + "..." + exc.Message);
             }
         }
@@ -472,24 +472,22 @@ namespace LanveTec.ENMarket.InventoryIntegration
 
                 // Only text properties with a fixed-values list are filled; other property types
                 // are left unchanged.
-                if (((GridValue)_pptyinst).PropertyType is TextPropertyType
-                        && ((DataGridCell)_pptyinst).Configuration.Enumerator is FixedValuesEnumerator)
+                if (_pptyinst.PropertyType is TextPropertyType
+                        && _pptyinst.Configuration.Enumerator is FixedValuesEnumerator)
                 {
                     //reset values
-                    ((DataGridCell)_pptyinst).PropertyValues.Clear();
+                    _pptyinst.PropertyValues.Clear();
 
                     if (propGridFldCtrl != null)
                     {
-                        IPropertyGridFieldControl control = propGridFldCtrl;
-                        control.RefreshData();
+                        propGridFldCtrl.RefreshData();
                     }
 
                     // Values are numbered 0,1,2... in the order the service returned them.
                     int i = 0;
                     foreach (string newValue in newValues)
                     {
-                        PropertyValue _fxdvalue = new PropertyValue(i, newValue);
-                        ((DataGridCell)_pptyinst).PropertyValues.Add(_fxdvalue);
+                        _pptyinst.PropertyValues.Add(new PropertyValue(i, newValue));
                         i++;
                     }
                 }
@@ -569,15 +567,13 @@ namespace LanveTec.ENMarket.InventoryIntegration
 
                                 if (propGridFldCtrl != null)
                                 {
-                                    IPropertyGridFieldControl control = propGridFldCtrl;
-                                    control.RefreshData();
+                                    propGridFldCtrl.RefreshData();
                                 }
 
                                 int i = 0;
                                 foreach (string newValue in newValues)
                                 {
-                                    PropertyValue _fxdvalue = new PropertyValue(i, newValue);
-                                    cell.PropertyValues.Add(_fxdvalue);
+                                    cell.PropertyValues.Add(new PropertyValue(i, newValue));
                                     i++;
                                 }
 
@@ -636,7 +632,7 @@ namespace LanveTec.ENMarket.InventoryIntegration
             node.SetAttribute("SessionTag", Convert.ToString(this.Connection.Session.Tag));
             node.SetAttribute("WSDL", this.ConfigObj.WsdlPath);
             XmlCommand.AppendObjectNode(this, node);
-            return ((ENCConnection)this.Connection).DoCommands(doc);
+            return this.Connection.DoCommands(doc);
         }
         #endregion Other
         
@@ -732,7 +728,7 @@ namespace LanveTec.ENMarket.InventoryIntegration
                 if (this.Host.Container is IField)
                     configObj = new FetchInventoryLocationsConfig(this, this.ConfigXmlElement.Clone() as XmlElement);
                 else
-                    throw new InvalidOperationException("" + this.Host.Name + " must be configured as a Table or PropertyList field listener");
+                    throw new InvalidOperationException(this.Host.Name + " must be configured as a Table or PropertyList field listener");
                 return configObj;
             }
         }
