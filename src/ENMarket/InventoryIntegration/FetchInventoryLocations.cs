@@ -54,7 +54,7 @@ namespace LanveTec.ENMarket.InventoryIntegration
             get
             {
 
-                string _csvFields = string.Empty;
+                string propertyNames = string.Empty;
 
                 XmlElement elem = this.configXml.SelectSingleNode(settingsNode) as XmlElement;
                 // Only a missing settings node throws; a settings node with no property attributes
@@ -62,27 +62,27 @@ namespace LanveTec.ENMarket.InventoryIntegration
                 if (elem == null)
                     throw new FrameworkException(addin.Host.Name + " - the Field Property Name list is not configured properly");
 
-                string currentGetProp = string.Empty;
+                string propertyName = string.Empty;
                 i = 1;
 
                 // Reads property1, property2, ... in order and stops at the first missing or empty
                 // attribute, so a gap ends the list: with property1="A" and property3="C" only "A"
                 // is returned.
-                while (!(currentGetProp = elem.GetAttribute(propertyListAttributePrefix + i.ToString())).Equals(string.Empty))
+                while (!(propertyName = elem.GetAttribute(propertyListAttributePrefix + i.ToString())).Equals(string.Empty))
                 {
-                    _csvFields += currentGetProp + Environment.NewLine;
+                    propertyNames += propertyName + Environment.NewLine;
                     i++;
                 }
 
                 // Each name is followed by a newline, so "A" and "B" build "A\r\nB\r\n" and the
                 // trim leaves "A\r\nB"; this also trims newline characters from the front of the
                 // first name.
-                if (!_csvFields.Equals(string.Empty))
+                if (!propertyNames.Equals(string.Empty))
                 {
-                    if (_csvFields.EndsWith(Environment.NewLine))
-                        _csvFields = _csvFields.Trim(Environment.NewLine.ToCharArray());
+                    if (propertyNames.EndsWith(Environment.NewLine))
+                        propertyNames = propertyNames.Trim(Environment.NewLine.ToCharArray());
                 }
-                return _csvFields;
+                return propertyNames;
             }
             set
             {
@@ -188,7 +188,7 @@ namespace LanveTec.ENMarket.InventoryIntegration
                 string[] containers = this.ConfigObj.PropertyList.Split(Environment.NewLine.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
                 // The value is unused, but the getter throws when the service path is missing, so
                 // an unset path fails here inside the try and is reported to the user.
-                string justthis = this.ConfigObj.WsdlPath;
+                _ = this.ConfigObj.WsdlPath;
                 if (containers.Length < 1) //bypass unconfigured addins
                     return;
 
@@ -251,7 +251,7 @@ namespace LanveTec.ENMarket.InventoryIntegration
 
                 //Parse configuration file
                 string[] containers = this.ConfigObj.PropertyList.Split(Environment.NewLine.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
-                string justthis = this.ConfigObj.WsdlPath;
+                _ = this.ConfigObj.WsdlPath;
                 if (containers.Length < 1) //bypass unconfigured addins
                     return;
 
@@ -307,7 +307,7 @@ namespace LanveTec.ENMarket.InventoryIntegration
 
                 //Parse configuration file
                 string[] containers = this.ConfigObj.PropertyList.Split(Environment.NewLine.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
-                string justthis = this.ConfigObj.WsdlPath;
+                _ = this.ConfigObj.WsdlPath;
                 if (containers.Length < 1) //bypass unconfigured addins
                     return;
 
@@ -376,7 +376,7 @@ namespace LanveTec.ENMarket.InventoryIntegration
 
                 //Parse configuration file
                 string[] containers = this.ConfigObj.PropertyList.Split(Environment.NewLine.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
-                string justthis = this.ConfigObj.WsdlPath;
+                _ = this.ConfigObj.WsdlPath;
                 if (containers.Length < 1) //bypass unconfigured addins
                     return;
 
@@ -429,7 +429,7 @@ namespace LanveTec.ENMarket.InventoryIntegration
         /// <param name="updateThisPropertyOnly"></param>
         private void UpdatePropertyList(PropertyListCell propertyListCell, IPropertyGridFieldControl propGridFldCtrl, string colonSeparatedLocations, string updateThisPropertyOnly)
         {
-            PropertyInstance _pptyinst = null;
+            PropertyInstance propertyInstance = null;
 
             //handle single param mode
             string[] currentContainer;
@@ -464,19 +464,19 @@ namespace LanveTec.ENMarket.InventoryIntegration
 
             foreach (string item in currentContainer)
             {
-                propertyListCell.PropertyInstances.TryGet(item, out _pptyinst);
+                propertyListCell.PropertyInstances.TryGet(item, out propertyInstance);
 
                 //bypass non-existing props
-                if (_pptyinst == null)
+                if (propertyInstance == null)
                     continue;
 
                 // Only text properties with a fixed-values list are filled; other property types
                 // are left unchanged.
-                if (_pptyinst.PropertyType is TextPropertyType
-                        && _pptyinst.Configuration.Enumerator is FixedValuesEnumerator)
+                if (propertyInstance.PropertyType is TextPropertyType
+                        && propertyInstance.Configuration.Enumerator is FixedValuesEnumerator)
                 {
                     //reset values
-                    _pptyinst.PropertyValues.Clear();
+                    propertyInstance.PropertyValues.Clear();
 
                     if (propGridFldCtrl != null)
                     {
@@ -487,7 +487,7 @@ namespace LanveTec.ENMarket.InventoryIntegration
                     int i = 0;
                     foreach (string newValue in newValues)
                     {
-                        _pptyinst.PropertyValues.Add(new PropertyValue(i, newValue));
+                        propertyInstance.PropertyValues.Add(new PropertyValue(i, newValue));
                         i++;
                     }
                 }
@@ -503,7 +503,7 @@ namespace LanveTec.ENMarket.InventoryIntegration
         /// <param name="colonSeparatedLocations"></param>
         private void UpdateTable(TableSectionCell tabSecCell, IPropertyGridFieldControl propGridFldCtrl, string colonSeparatedLocations, string updateThisPropertyOnly, int updateThisRowOnly)
         {
-            TableProperty _pptyinst = null;
+            TableProperty tableProperty = null;
 
             //handle single param mode
             string[] currentContainer;
@@ -536,15 +536,15 @@ namespace LanveTec.ENMarket.InventoryIntegration
 
             foreach (string item in currentContainer)
             {
-                tabSecCell.TableProperties.TryGet(item, out _pptyinst);
+                tabSecCell.TableProperties.TryGet(item, out tableProperty);
 
                 //bypass non-existing props
-                if (_pptyinst == null)
+                if (tableProperty == null)
                     continue;
 
                 // Table columns are matched by the enumerator alone; the property type is not
                 // checked here as it is in UpdatePropertyList.
-                if (_pptyinst.Configuration.Enumerator is FixedValuesEnumerator)
+                if (tableProperty.Configuration.Enumerator is FixedValuesEnumerator)
                 {
                     foreach (TableRow row in tabSecCell.TableRows)
                     {
@@ -560,7 +560,7 @@ namespace LanveTec.ENMarket.InventoryIntegration
 
                         foreach (TableCell cell in currentRow.LoadedCells)
                         {
-                            if (cell.TableProperty == _pptyinst)
+                            if (cell.TableProperty == tableProperty)
                             {
                                 //reset values
                                 cell.PropertyValues.Clear();
@@ -685,7 +685,7 @@ namespace LanveTec.ENMarket.InventoryIntegration
             // init the plugin 
             InventoryIntegration.COWS.COWSWebServiceMethodsSoapPort inventoryservice = new InventoryIntegration.COWS.COWSWebServiceMethodsSoapPort();
             string locations = string.Empty;
-            bool validateLoginKey = false;
+            bool invalidTicket = false;
             string serverSessionTag = verbNode.GetAttribute("SessionTag");
             inventoryservice.Url = new FetchInventoryLocationsConfig(this, this.ConfigXmlElement).WsdlPath; //location taken from the add-in configuration
             // call the server
@@ -705,12 +705,12 @@ namespace LanveTec.ENMarket.InventoryIntegration
                 else
                 {
                     locations = string.Empty;
-                    validateLoginKey = true;
+                    invalidTicket = true;
                 }
             }
 
             // Keeps only the text content of the reply, so markup around the locations is dropped.
-            if (!validateLoginKey)
+            if (!invalidTicket)
                 locations = doc.InnerText;
 
             result.InnerText = locations;
